@@ -1,5 +1,6 @@
 using UnityEngine;
 using Events;
+using GameStatus = Events.LevelFinished.Status;
 
 namespace Events
 {

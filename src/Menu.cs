@@ -1,0 +1,36 @@
+/// <summary>
+/// The HUD menu's items and pages.
+/// </summary>
+public static class Menu
+{
+	public enum ItemId
+	{
+		TITLE,
+		HUD_TEXT,
+		KILL_COUNTER,
+		BUTTON_PAUSE,
+		BUTTON_RESUME,
+		BUTTON_EXIT,
+		BUTTON_CONFIRM_EXIT,
+		BUTTON_RAGE,
+		BUTTON_PAD,
+		CLOSE_COMBAT_BUTTON,
+		CHANGE_INPUT,
+		INPUT_TILT,
+		INPUT_LEFT_SLIDE,
+		INPUT_RIGHT_SLIDE,
+		INPUT_LEFT_PAD,
+		INPUT_ICON_TILT,
+		INPUT_ICON_LEFT_SLIDE,
+		INPUT_ICON_RIGHT_SLIDE,
+		INPUT_ICON_LEFT_PAD
+	}
+
+	public enum MenuPageId
+	{
+		HUD,
+		PAUSE,
+		CONFIRM_EXIT,
+		INPUT_MODE
+	}
+}

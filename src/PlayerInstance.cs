@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the player's object.
+/// </summary>
+public class PlayerInstance : Singleton<PlayerInstance>
+{
+}

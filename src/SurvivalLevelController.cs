@@ -1,0 +1,7 @@
+public class SurvivalLevelController : LevelController
+{
+	/// <summary>
+	/// How many enemies the current wave holds.
+	/// </summary>
+	public static int WaveEnemiesNum;
+}
