@@ -283,17 +283,15 @@ namespace UnityEngine
 			if (depth > 6 || IsEngineType(target.GetType())) { return; }
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (f.GetValue(target) != null) { continue; }
 				Type t = f.FieldType;
-				if (t == typeof(string)) { f.SetValue(target, string.Empty); }
+				object value = f.GetValue(target);
+				bool serializable = t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+				if (value != null) { }
+				else if (t == typeof(string)) { f.SetValue(target, string.Empty); }
 				else if (t.IsArray) { f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0)); }
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(target, Activator.CreateInstance(t)); }
-				else if (t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-				{
-					object value = Activator.CreateInstance(t);
-					FillSerialized(value, depth + 1);
-					f.SetValue(target, value);
-				}
+				else if (serializable) { f.SetValue(target, value = Activator.CreateInstance(t)); }
+				if (serializable && value != null) { FillSerialized(value, depth + 1); }
 			}
 		}
 
@@ -523,6 +521,14 @@ namespace UnityEngine
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
 			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
 			return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
+		}
+
+		/// <summary>
+		/// The scene's objects of that type, inactive ones too.
+		/// </summary>
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			return Engine.s_objects.SelectMany(g => new Object[] { g }.Concat(g.m_components)).Where(type.IsInstanceOfType).ToArray();
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelGenerationTests
+{
+	static List<GameObject> Terrains { get { return Play.Find<TerrainManager>().getTerrainTemplates(); } }
+
+	static GameObject[] Enemies(GameObject terrain)
+	{
+		return terrain.GetComponentsInChildren<EnemyController>().Select(e => e.gameObject).ToArray();
+	}
+
+	static int Placed(GameObject terrain, string material)
+	{
+		return terrain.transform.FindChild(material).GetComponent<MeshFilter>().sharedMesh.vertexCount / 24;
+	}
+
+	[Fact]
+	public void StartBuildsATerrainPerSectorInTheOrderOfTheirNumbers()
+	{
+		Play.Load("Level_1");
+		var manager = Play.Find<TerrainManager>();
+		new GameObject("Sector_10", typeof(SectorData)).transform.parent = manager.transform;
+		Engine.Frame();
+
+		Assert.Equal(new[] { "Sector_1", "Sector_2", "Sector_10" }, manager.GetSectors().Select(s => s.name));
+		Assert.Equal(new[] { new Vector3(-50, 0, 0), new Vector3(-50, 0, 100), new Vector3(-50, 0, 200) }, Terrains.Select(t => t.transform.position));
+		Assert.Equal("ground_sand", Terrains[0].transform.FindChild("Plane").renderer.material.mainTexture.name);
+		Assert.Null(Terrains[1].transform.FindChild("Plane"));
+		Assert.NotNull(Terrains[1].transform.FindChild("planks"));
+		Assert.Equal(3, Terrains[0].transform.FindChild("Loots").childCount);
+		Assert.Equal(4, Terrains[0].transform.Cast<Transform>().Count(t => t.name == "Palm"));
+		Assert.Equal(4, Enemies(Terrains[0]).Length);
+		Assert.Equal(8, TerrainManager.enemies.Count);
+		Assert.All(TerrainManager.enemies, e => Assert.Equal("Mobile/Diffuse", e.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.shader.name));
+		Assert.Equal(new[] { 200f, 200f }, Object.FindObjectsOfType<Helicopter_Controller_Hunting>().Select(h => h.transform.position.y));
+		Assert.Equal(8, Play.Find<HunterLevelController>().killsNeeded);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheSameSeedGivesTheSameLayoutAndPlacementsKeepOutOfEachOthersFootprint()
+	{
+		Play.Level();
+		Vector3[] first = Terrains.SelectMany(t => t.GetComponentsInChildren<Transform>()).Select(t => t.position).ToArray();
+		Play.Level();
+		Assert.Equal(first, Terrains.SelectMany(t => t.GetComponentsInChildren<Transform>()).Select(t => t.position));
+
+		foreach (GameObject terrain in Terrains)
+		{
+			Vector3[] houses = terrain.transform.FindChild("Bulletblocks").GetComponents<BoxCollider>().Select(c => c.center).ToArray();
+			Assert.Equal(3, houses.Length);
+			for (int i = 0; i < houses.Length; i++)
+			{
+				for (int j = i + 1; j < houses.Length; j++)
+				{
+					Assert.True(Mathf.Abs(houses[i].x - houses[j].x) > 10 || Mathf.Abs(houses[i].z - houses[j].z) > 10);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void DifficultyChangesMedikitsKillTargetAndEnemies()
+	{
+		Play.Load("Level_1");
+		GameSettings.instance.gameDifficulty = GameSettings.GameDifficulty.Hard;
+		Engine.Frame();
+		Assert.Equal(1, Placed(Terrains[0], "medikit"));
+		Assert.Equal(15, Play.Find<HunterLevelController>().killsNeeded);
+		EnemyController sniper = Terrains[0].GetComponentsInChildren<EnemyController>().Single(e => e.name == "Sniper(Clone)");
+		Assert.Equal(70f, sniper.health);
+		Assert.Equal(30f, sniper.damage);
+		Assert.Equal(21f, sniper.precision);
+		Assert.Equal(6.2f, sniper.followDamping, 3);
+
+		Play.Load("Level_1");
+		GameSettings.instance.Difficulties[0].EnemiesToKill = -200;
+		Engine.Frame();
+		Assert.Equal(3, Placed(Terrains[0], "medikit"));
+		Assert.Equal(0, Play.Find<HunterLevelController>().killsNeeded);
+	}
+
+	[Fact]
+	public void EnemiesTakeALootSpotThenASpawnPointThenARandomSpot()
+	{
+		Play.Level();
+		GameObject terrain = Terrains[0];
+		Vector3[] loots = terrain.transform.FindChild("Loots").Cast<Transform>().Select(t => t.position).ToArray();
+		Vector3 spawn = terrain.GetComponentInChildren<SpawnPoint>().transform.position;
+		int free = terrain.transform.FindChild("Loots").GetComponentsInChildren<LootObject>().Count(l => !l.isUsed);
+		GameObject[] enemies = Enemies(terrain);
+		Assert.Equal(1, free);
+		Assert.Single(enemies, e => loots.Contains(e.transform.position));
+		Assert.Single(enemies, e => e.transform.position == new Vector3(spawn.x, 5, spawn.z));
+		Assert.Equal(2, enemies.Count(e => !loots.Contains(e.transform.position) && e.transform.position.y == 0));
+	}
+
+	[Fact]
+	public void EnemyStatsComeFromTheSectorThenTheManagerThenTheirOwn()
+	{
+		Play.Load("Level_1");
+		var manager = Play.Find<TerrainManager>();
+		manager.health = 77;
+		manager.GetComponentsInChildren<SectorData>().Single(s => s.name == "Sector_1").enemySystem.health = 60;
+		Engine.Frame();
+		Assert.Equal(new[] { 50f, 50f, 50f, 40f }, Enemies(Terrains[0]).Select(e => e.GetComponent<EnemyController>().health).OrderByDescending(h => h));
+		Assert.Equal(new[] { 67f, 67f, 67f, 40f }, Enemies(Terrains[1]).Select(e => e.GetComponent<EnemyController>().health).OrderByDescending(h => h));
+	}
+
+	[Fact]
+	public void QuickKnifeModeLeavesOutWeaponPickupsButKeepsMedikits()
+	{
+		Play.Load("Level_1");
+		TerrainManager.s_quickMode = true;
+		TerrainManager.s_quickModeType = "menu_knife";
+		Engine.Frame();
+		Assert.Null(Terrains[0].transform.FindChild("crate"));
+		Assert.Equal(3, Placed(Terrains[0], "medikit"));
+	}
+
+	[Fact]
+	public void AManagerWithoutTerrainLogsIt()
+	{
+		Play.Load("Level_1");
+		Play.Find<TerrainManager>().transform.FindChild("Terrain").parent = null;
+		TextWriter console = System.Console.Out;
+		var log = new StringWriter();
+		System.Console.SetOut(log);
+		Engine.Frame();
+		System.Console.SetOut(console);
+		Assert.Contains("[error] Missing Terrain object", log.ToString());
+	}
+}
