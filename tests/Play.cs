@@ -16,6 +16,7 @@ static class Play
 		TerrainManager.s_quickModeType = null;
 		TerrainManager.enemies.Clear();
 		HudManager.wrathUsed = false;
+		HudManager.hudVisible = HudManager.HudVisible.ALL;
 		FPInputMobile.inputMode = InputMode.TILT;
 		FPInputMobile.advanceSpeed = 1f;
 		vp_DamageHandler.wrath = false;
