@@ -98,6 +98,7 @@ public class uxLoadingPlane : MonoBehaviour, IHandler, IHandler<LevelFinished>
 				}
 			}
 			m_isPlaneShown = false;
+			m_nextLevelName = null;
 			// The first Closed call happens before the AudioController fade-ins start.
 			if (Closed != null) { Closed(); }
 			foreach (AudioController ac in (AudioController[])FindObjectsOfType(typeof(AudioController)))
@@ -186,6 +187,7 @@ public class uxLoadingPlane : MonoBehaviour, IHandler, IHandler<LevelFinished>
 		if (!Application.isLoadingLevel && !m_bigLevel)
 		{
 			m_isPlaneShown = false;
+			m_nextLevelName = null;
 			if (Closed != null) { Closed(); }
 			return;
 		}

@@ -233,8 +233,8 @@ namespace UnityEngine
 			{
 				var c = obj as Component;
 				if (c is MonoBehaviour && ((MonoBehaviour)c).m_awake) { Send(c, "OnDestroy"); }
+				if (c) { c.gameObject.m_components.Remove(c); }
 				obj.m_destroyed = true;
-				if (c != null) { c.gameObject.m_components.Remove(c); }
 				return;
 			}
 			foreach (GameObject g in go.transform.Subtree().ToList())
