@@ -11,11 +11,6 @@ public class vp_Timer : MonoBehaviour
 	{
 		internal Event m_event;
 
-		public bool Active
-		{
-			get { return m_event != null && !m_event.m_cancelled && s_events.Contains(m_event); }
-		}
-
 		public void Cancel()
 		{
 			if (m_event != null)

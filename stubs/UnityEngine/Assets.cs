@@ -119,8 +119,6 @@ namespace UnityEngine
 
 		public int[] GetTriangles(int submesh) { return m_submeshes[submesh]; }
 
-		public void SetTriangles(int[] triangles, int submesh) { m_submeshes[submesh] = triangles; }
-
 		public void RecalculateBounds()
 		{
 			if (m_vertices.Length == 0) { bounds = new Bounds(); return; }

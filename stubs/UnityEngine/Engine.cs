@@ -477,7 +477,6 @@ namespace UnityEngine
 
 	public sealed class AsyncOperation
 	{
-		public bool isDone { get { return Engine.s_pendingLoad == null; } }
 	}
 
 	public static class Application

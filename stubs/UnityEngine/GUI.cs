@@ -103,12 +103,11 @@ namespace UnityEngine
 		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle label = new GUIStyle { name = "label" };
 		public GUIStyle toggle = new GUIStyle { name = "toggle" };
-		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle[] customStyles = new GUIStyle[0];
 
 		public GUIStyle FindStyle(string styleName)
 		{
-			return new[] { button, label, toggle, box }.Concat(customStyles).FirstOrDefault(s => s.name == styleName);
+			return new[] { button, label, toggle }.Concat(customStyles).FirstOrDefault(s => s.name == styleName);
 		}
 	}
 
