@@ -12,6 +12,8 @@ static class Play
 	public static void Load(string scene)
 	{
 		Engine.Reset();
+		Screen.width = 1024;
+		Screen.height = 768;
 		TerrainManager.s_quickMode = false;
 		TerrainManager.s_quickModeType = null;
 		TerrainManager.enemies.Clear();

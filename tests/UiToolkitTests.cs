@@ -85,8 +85,14 @@ public class UiToolkitTests
 	}
 
 	[Fact]
-	public void WindowsToggleSmoothlyOrAtOnceAndNeedABackground()
+	public void WindowsFitTheScreenToggleSmoothlyOrAtOnceAndNeedABackground()
 	{
+		Play.Load("Main Menu");
+		Screen.width = 2048;
+		Screen.height = 1536;
+		Engine.Frame();
+		Assert.Equal(new Rect(824, 400, 400, 120), Drawn("options").rect);
+
 		OpenOptions();
 		var window = Options.GetComponent<uxWindow>();
 		uxCallbackToggleObject.Toggle(Options);
