@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -123,15 +122,25 @@ public class LevelGenerationTests
 	}
 
 	[Fact]
+	public void AMergedMeshIsCutAt65000VerticesWithAWarning()
+	{
+		Play.Load("Results");
+		Mesh cube = GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<MeshFilter>().sharedMesh;
+		var material = new Material(Shader.Find("Diffuse")) { name = "rocks" };
+		var chunks = Enumerable.Range(0, 2800).Select(i => new SectorData.ChunkDefinition { mesh = cube, transform = Matrix4x4.TRS(new Vector3(0, 0, i), Quaternion.identity, Vector3.one) }).ToList();
+		var root = new GameObject("Sector");
+		string log = Play.Log(() => SectorData.BuildWorld(root, new Dictionary<Material, List<SectorData.ChunkDefinition>> { { material, chunks } }));
+		Mesh merged = root.transform.FindChild("rocks").GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(65000, merged.vertexCount);
+		Assert.All(merged.triangles, t => Assert.InRange(t, 0, 64999));
+		Assert.Contains("Too many vertices for mesh rocks in Sector, will remove 2200 vertices", log);
+	}
+
+	[Fact]
 	public void AManagerWithoutTerrainLogsIt()
 	{
 		Play.Load("Level_1");
 		Play.Find<TerrainManager>().transform.FindChild("Terrain").parent = null;
-		TextWriter console = System.Console.Out;
-		var log = new StringWriter();
-		System.Console.SetOut(log);
-		Engine.Frame();
-		System.Console.SetOut(console);
-		Assert.Contains("[error] Missing Terrain object", log.ToString());
+		Assert.Contains("[error] Missing Terrain object", Play.Log(Engine.Frame));
 	}
 }

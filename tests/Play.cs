@@ -62,6 +62,19 @@ static class Play
 		Click(r.center.x, r.center.y);
 	}
 
+	/// <summary>
+	/// What the action printed to the log.
+	/// </summary>
+	public static string Log(System.Action action)
+	{
+		System.IO.TextWriter console = System.Console.Out;
+		var log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		action();
+		System.Console.SetOut(console);
+		return log.ToString();
+	}
+
 	public static T Find<T>() where T : Object
 	{
 		return Object.FindObjectOfType<T>();
