@@ -108,6 +108,32 @@ public class HudMenuTests
 	}
 
 	[Fact]
+	public void ThePointerIsIgnoredByChargingButtonsAndWithoutGameplayInputAndTouchesCountEach()
+	{
+		Play.Level();
+		Rect rage = Drawn("rage").rect;
+		Menu.GetItemById(global::Menu.ItemId.BUTTON_RAGE).chargingButton = true;
+		Play.Click(rage.center.x, rage.center.y);
+		Assert.False(HudManager.wrathUsed);
+
+		Rect pause = Drawn("pause").rect;
+		Play.Find<FPInputMobile>().AllowGameplayInput = false;
+		Play.Click(pause.center.x, pause.center.y);
+		Assert.False(vp_TimeUtility.Paused);
+		Assert.False(Play.Shows("pause"));
+		Play.Find<FPInputMobile>().AllowGameplayInput = true;
+
+		Input.touches = new[]
+		{
+			new Touch { fingerId = 4, phase = TouchPhase.Began, position = new Vector2(pause.center.x, Screen.height - pause.center.y) },
+			new Touch { fingerId = 7, phase = TouchPhase.Began, position = new Vector2(500, 300) }
+		};
+		Engine.Frame();
+		Assert.True(vp_TimeUtility.Paused);
+		Assert.Equal(new[] { 4 }, Play.Find<StrafeDetector>().ignoredTouches);
+	}
+
+	[Fact]
 	public void TimesReadAsMinutesAndSecondsAndPointsSnapToTheNearestButton()
 	{
 		Assert.Equal("2:05", ManagerMenu.FormatTime(125.7f));
