@@ -81,7 +81,7 @@ namespace UnityEngine
 		{
 			Time.Advance();
 			List<MonoBehaviour> live = Live();
-			foreach (MonoBehaviour b in live.Where(b => !b.m_started))
+			foreach (MonoBehaviour b in live.Where(b => !b.m_started && IsLive(b)))
 			{
 				b.m_started = true;
 				Send(b, "Start");
