@@ -232,22 +232,27 @@ namespace UnityEngine
 			if (go == null)
 			{
 				var c = obj as Component;
-				if (c is MonoBehaviour && ((MonoBehaviour)c).m_awake) { Send(c, "OnDestroy"); }
 				if (c) { c.gameObject.m_components.Remove(c); }
-				obj.m_destroyed = true;
+				End(obj);
 				return;
 			}
 			foreach (GameObject g in go.transform.Subtree().ToList())
 			{
-				foreach (Component c in g.m_components.ToArray())
-				{
-					if (c is MonoBehaviour && ((MonoBehaviour)c).m_awake) { Send(c, "OnDestroy"); }
-					c.m_destroyed = true;
-				}
+				foreach (Component c in g.m_components.ToArray()) { End(c); }
 				g.m_destroyed = true;
 				s_objects.Remove(g);
 			}
 			if (go.transform.parent) { go.transform.parent.m_children.Remove(go.transform); }
+		}
+
+		/// <summary>
+		/// Sends OnDestroy to a script that woke, then marks the object destroyed.
+		/// </summary>
+		static void End(Object obj)
+		{
+			var mb = obj as MonoBehaviour;
+			if ((object)mb != null && mb.m_awake) { Send(mb, "OnDestroy"); }
+			obj.m_destroyed = true;
 		}
 
 		// ----------------------------------------------------------------- serialized fields
