@@ -81,18 +81,23 @@ public static class Scenes
 		uxWindow main = Window("MainWindow", null, page, skin);
 		uxWindow options = Window("OptionsWindow", null, Tex("options_background", 1024, 768), skin);
 		options.audioClip = 1;
+		options.m_depth = 50;
 
 		Control<uxLabel>(main, Spr(page, 312, 40, 400, 60)).m_label = "menu_title";
 		var open = Control<uxButton>(main, Spr(page, 412, 200, 200, 60));
 		open.m_label = "options";
 		open.m_callbacks = new uxCallback[] { options };
 		Control<uxHollowButton>(main, Spr(page, 40, 600, 120, 120)).m_callbacks = new uxCallback[] { options };
-		Control<uxImageButton>(main, Spr(page, 864, 600, 120, 120)).m_image = Tex("logo", 100, 100);
+		var image = Control<uxImageButton>(main, Spr(page, 864, 600, 120, 120));
+		image.m_image = Tex("logo", 100, 100);
+		image.m_callbacks = new uxCallback[] { options };
 		var quick = Control<uxQuickTypeButton>(main, Spr(page, 412, 280, 200, 60));
 		quick.m_label = "menu_knife";
 		quick.m_callbacks = new uxCallback[] { options };
-		var text = Control<uxTextArea>(main, Spr(page, 312, 380, 400, 100));
-		text.m_text = "menu_story";
+		var text = Control<uxTextArea>(main, Spr(page, 312, 380, 400, 60));
+		text.m_text = "The island was quiet until the first helicopter came in low over the palms. By nightfall the village was theirs, "
+			+ "the radio was dead and the only way out was through the jungle, one sector at a time. Pick up what the dead leave behind, "
+			+ "keep your knife close, and when the rage comes, let it.";
 		text.m_advanced = new uxTextArea.Advanced { m_autoScrollDelay = 1, m_autoScrollSpeed = 10 };
 		var layout = Control<uxLayout>(main, Spr(page, 312, 500, 400, 60));
 		layout.m_horizontal = true;

@@ -25,9 +25,13 @@ public class UiToolkitTests
 		OpenOptions();
 		Assert.True(Options.activeSelf);
 		Assert.Equal("whoosh", Play.Find<AudioManager>().audio.lastPlayed.name);
+		Rect slider = GUI.drawn.First(d => d.kind == "slider").rect;
+		Assert.True(Drawn("menu_knife").rect.Contains(slider.center));
+		Play.Click(slider.center.x, slider.center.y);
+		Assert.Equal(0.5f, Options.transform.FindChild("Volume").GetComponent<uxFloat>().Value);
+		Assert.Null(TerrainManager.s_quickModeType);
 		var music = Options.transform.FindChild("Music").GetComponent<uxBool>();
 		Play.ClickOn("[ ] music Off");
-		Engine.Frame();
 		Assert.True(music.Value);
 		Assert.True(Play.Shows("[x] music On"));
 		Assert.Equal("click", Play.Find<AudioManager>().audio.lastPlayed.name);
@@ -112,6 +116,14 @@ public class UiToolkitTests
 		var bare = new GameObject("Bare", typeof(uxWindow));
 		Engine.Frame();
 		Assert.False(bare.activeSelf);
+	}
+
+	[Fact]
+	public void TheTextAreaStopsScrollingAtTheEndOfItsText()
+	{
+		Play.Load("Main Menu");
+		Engine.Frames(1000);
+		Assert.Equal(new Rect(312, 380, 400, 60), Drawn(Play.Find<uxTextArea>().m_text.ToString()).rect);
 	}
 
 	[Fact]

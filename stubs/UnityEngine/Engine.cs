@@ -93,11 +93,8 @@ namespace UnityEngine
 			}
 			CheckTriggers();
 			GUI.s_drawn.Clear();
-			foreach (MonoBehaviour b in Live())
-			{
-				GUI.Begin();
-				Send(b, "OnGUI");
-			}
+			if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0)) { OnGUI(false, Live().OrderBy(b => b.m_guiDepth)); }
+			OnGUI(true, Live().OrderByDescending(b => b.m_guiDepth));
 			Input.EndFrame();
 			foreach (Object o in s_pendingDestroy.ToList()) { DestroyNow(o); }
 			s_pendingDestroy.Clear();
@@ -110,6 +107,23 @@ namespace UnityEngine
 					s_pendingLoad = null;
 					LoadScene(name);
 				}
+			}
+		}
+
+		/// <summary>
+		/// One OnGUI pass: for the input, front to back, or to repaint, back to front; each behaviour
+		/// keeps the GUI.depth that it set last.
+		/// </summary>
+		static void OnGUI(bool repaint, IEnumerable<MonoBehaviour> order)
+		{
+			GUI.s_repaint = repaint;
+			GUI.s_used = false;
+			foreach (MonoBehaviour b in order.ToList())
+			{
+				if (!IsLive(b)) { continue; }
+				GUI.Begin(b);
+				Send(b, "OnGUI");
+				b.m_guiDepth = GUI.depth;
 			}
 		}
 

@@ -1,6 +1,6 @@
-// Stand-in for Unity 4's immediate-mode GUI (UnityEngine): nothing is drawn. Buttons, toggles and
-// sliders answer the host's mouse in GUI space (y down, through GUI.matrix and groups); what would
-// be drawn is recorded, in screen pixels, in GUI.drawn for the frame.
+// Stand-in for Unity 4's immediate-mode GUI (UnityEngine): nothing is drawn. In a frame's input pass,
+// the first button, toggle or slider under the host's mouse in GUI space (y down, through GUI.matrix
+// and groups) takes it; what the repaint pass would draw is recorded, in screen pixels, in GUI.drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,6 +118,8 @@ namespace UnityEngine
 		static readonly Stack<Rect> s_groups = new Stack<Rect>();
 		static readonly Stack<Vector2> s_offsets = new Stack<Vector2>();
 		internal static readonly List<DrawCall> s_drawn = new List<DrawCall>();
+		internal static bool s_repaint = true;
+		internal static bool s_used;
 
 		public static int depth;
 		public static Color color = Color.white;
@@ -135,16 +137,16 @@ namespace UnityEngine
 			set { s_skin = value; }
 		}
 
-		internal static void Begin()
+		internal static void Begin(MonoBehaviour owner)
 		{
-			depth = 0;
+			depth = owner.m_guiDepth;
 			color = Color.white;
 			enabled = true;
 			matrix = Matrix4x4.identity;
 			s_skin = null;
 			s_groups.Clear();
 			s_offsets.Clear();
-			GUILayout.Reset();
+			GUILayout.Reset(owner);
 		}
 
 		/// <summary>
@@ -168,10 +170,19 @@ namespace UnityEngine
 			return new Vector2(p.x, p.y);
 		}
 
-		static bool Under(Rect r) { return enabled && Clip(r).Contains(Pointer()); }
+		/// <summary>
+		/// In the input pass, whether the pointer is over the control and no control before it took
+		/// the input; the first such control takes it.
+		/// </summary>
+		static bool Takes(Rect r)
+		{
+			if (s_repaint || s_used || !enabled || !Clip(r).Contains(Pointer())) { return false; }
+			return s_used = true;
+		}
 
 		static void Record(string kind, string what, Rect r)
 		{
+			if (!s_repaint) { return; }
 			r = Clip(r);
 			Vector3 a = matrix.MultiplyPoint(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint(new Vector3(r.xMax, r.yMax, 0));
 			s_drawn.Add(new DrawCall { kind = kind, what = what ?? string.Empty, rect = new Rect(a.x, a.y, b.x - a.x, b.y - a.y), alpha = color.a });
@@ -206,7 +217,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			Record("button", content.image ? content.image.name : content.text, position);
-			return Input.GetMouseButtonUp(0) && Under(position);
+			return Takes(position) && Input.GetMouseButtonUp(0);
 		}
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
@@ -216,7 +227,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
 		{
 			Record("toggle", (value ? "[x] " : "[ ] ") + text, position);
-			return Input.GetMouseButtonUp(0) && Under(position) ? !value : value;
+			return Takes(position) && Input.GetMouseButtonUp(0) ? !value : value;
 		}
 
 		/// <summary>
@@ -225,14 +236,14 @@ namespace UnityEngine
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
 			Record("slider", value.ToString("F2"), position);
-			if (!Input.GetMouseButton(0) || !Under(position)) { return value; }
+			if (!Takes(position) || !Input.GetMouseButton(0)) { return value; }
 			return leftValue + (rightValue - leftValue) * (Pointer().x - Clip(position).x) / position.width;
 		}
 
 		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue)
 		{
 			Record("slider", value.ToString("F2"), position);
-			if (!Input.GetMouseButton(0) || !Under(position)) { return value; }
+			if (!Takes(position) || !Input.GetMouseButton(0)) { return value; }
 			return topValue + (bottomValue - topValue) * (Pointer().y - Clip(position).y) / position.height;
 		}
 	}
@@ -259,9 +270,17 @@ namespace UnityEngine
 		}
 
 		static readonly Stack<Group> s_groups = new Stack<Group>();
+		static readonly Dictionary<Tuple<object, int>, Vector2> s_contents = new Dictionary<Tuple<object, int>, Vector2>();
+		static object s_owner;
+		static int s_views;
 
-		internal static void Reset()
+		/// <summary>
+		/// Starts a behaviour's layout; its scroll views are told apart by their order in it.
+		/// </summary>
+		internal static void Reset(object owner)
 		{
+			s_owner = owner;
+			s_views = 0;
 			s_groups.Clear();
 			s_groups.Push(new Group { width = Screen.width });
 		}
@@ -275,11 +294,11 @@ namespace UnityEngine
 			return r;
 		}
 
-		static void Begin(bool horizontal, GUILayoutOption[] options, Vector2 shift)
+		static void Begin(bool horizontal, GUILayoutOption[] options)
 		{
 			Group parent = s_groups.Peek();
 			Vector2 at = parent.origin + (parent.horizontal ? new Vector2(parent.along, 0) : new Vector2(0, parent.along));
-			var g = new Group { origin = at - shift, horizontal = horizontal, width = parent.horizontal ? 0 : parent.width };
+			var g = new Group { origin = at, horizontal = horizontal, width = parent.horizontal ? 0 : parent.width };
 			foreach (GUILayoutOption o in options)
 			{
 				if (o.m_width) { g.width = o.m_value; } else { g.height = o.m_value; }
@@ -298,18 +317,33 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption { m_width = true, m_value = width }; }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption { m_value = height }; }
 
-		public static void BeginHorizontal() { Begin(true, new GUILayoutOption[0], Vector2.zero); }
+		public static void BeginHorizontal() { Begin(true, new GUILayoutOption[0]); }
 		public static void EndHorizontal() { End(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, options, Vector2.zero); }
+		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, options); }
 		public static void EndVertical() { End(); }
 
+		/// <summary>
+		/// The position limited to the content's size, as laid out when the view was last drawn,
+		/// less the view's.
+		/// </summary>
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
 		{
-			Begin(false, options, scrollPosition);
+			Begin(false, options);
+			Group view = s_groups.Peek();
+			Vector2 content;
+			s_contents.TryGetValue(Tuple.Create(s_owner, s_views), out content);
+			scrollPosition.x = Math.Max(0, Math.Min(scrollPosition.x, content.x - view.width));
+			scrollPosition.y = Math.Max(0, Math.Min(scrollPosition.y, content.y - view.height));
+			view.origin -= scrollPosition;
 			return scrollPosition;
 		}
 
-		public static void EndScrollView() { End(); }
+		public static void EndScrollView()
+		{
+			Group view = s_groups.Peek();
+			s_contents[Tuple.Create(s_owner, s_views++)] = new Vector2(view.across, view.along);
+			End();
+		}
 
 		public static void Space(float pixels)
 		{

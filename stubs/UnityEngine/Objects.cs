@@ -247,6 +247,7 @@ namespace UnityEngine
 	{
 		internal bool m_awake;
 		internal bool m_started;
+		internal int m_guiDepth;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
