@@ -370,6 +370,7 @@ public class ManagerMenu : MonoBehaviour
 			uxLoadingPlane.LoadLevel(LevelToExit);
 		} else if (i.buttonId == Menu.ItemId.BUTTON_RAGE) {
 			HudManager.wrathUsed = true;
+			i.isActive = false;
 			TerrainManager.instance.StartWrath();
 		} else if (i.buttonId == Menu.ItemId.CHANGE_INPUT || 
 			i.buttonId == Menu.ItemId.INPUT_ICON_TILT || i.buttonId == Menu.ItemId.INPUT_ICON_LEFT_SLIDE || 

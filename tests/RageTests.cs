@@ -33,6 +33,21 @@ public class RageTests
 		Assert.Equal(2f, EnemyMaterial.GetFloat("_RimPower"));
 		Assert.Equal(0.5f, EnemyMaterial.GetFloat("_SilhouettePower"));
 		Assert.Equal(0f, Play.Find<StopMusicOnEvent>().audio.volume);
+
+		Play.ClickOn("rage");
+		Assert.Equal(11f, Play.Find<vp_Shooter>().ProjectileDamage);
+		Engine.Frames(490);
+		Assert.True(Play.Shows("rage"));
+		Engine.Frames(20);
+		Assert.False(Play.Shows("rage"));
+		Assert.Equal(1f, Play.Find<vp_Shooter>().ProjectileDamage);
+		Assert.False(vp_DamageHandler.wrath);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, FPInputMobile.advanceSpeed);
+		Assert.Equal(1f, GameSettings.instance.strafeSpeedFactor);
+		Assert.False(RageButton.isVisibleInactive);
+		Assert.Equal("Mobile/Diffuse", EnemyMaterial.shader.name);
+		Assert.Equal(1f, Play.Find<StopMusicOnEvent>().audio.volume);
 	}
 
 	[Fact]
@@ -44,16 +59,9 @@ public class RageTests
 		Engine.Frames(45);
 		Assert.True(vp_DamageHandler.wrath);
 		Engine.Frames(10);
-		Assert.Equal(1f, Play.Find<vp_Shooter>().ProjectileDamage);
 		Assert.False(vp_DamageHandler.wrath);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(1f, FPInputMobile.advanceSpeed);
-		Assert.Equal(1f, GameSettings.instance.strafeSpeedFactor);
-		Assert.False(RageButton.isVisibleInactive);
-		Assert.Equal("Mobile/Diffuse", EnemyMaterial.shader.name);
-		Assert.Equal(1f, Play.Find<StopMusicOnEvent>().audio.volume);
 
-		Play.Press(0, 0, false);
+		Play.Level();
 		Play.ClickOn("rage");
 		Material material = EnemyMaterial;
 		Assert.Equal("Custom/RimLightSilhouette", material.shader.name);
