@@ -421,12 +421,13 @@ public partial class SectorData : MonoBehaviour
             //----------------------------------------------------------------------
             //Due to limitations in mesh size (vertices must be indexed using a 16 bit index buffer), the maximum mesh size is 65535 vertices per mesh.
             //http://docs.unity3d.com/Documentation/Components/class-Mesh.html
-            if (vertices.Count >= 65000)
+            if (vertices.Count > 65000)
             {
                 int lastVertex = 65000;
                 // The cut relies on the back-to-front order, since later chunks hold higher
-                // indices; FindIndex returns -1 when no index qualifies.
-                int lastTriangle = triangles.FindIndex(x => x >= lastVertex);
+                // indices; it goes back to the start of the triangle that holds the first index
+                // past the last vertex.
+                int lastTriangle = triangles.FindIndex(x => x >= lastVertex) / 3 * 3;
 
                 Debug.LogWarning(string.Format("Too many vertices for mesh {1} in {0}, will remove {2} vertices", root.name, parts.Key.name, (vertices.Count - lastVertex)));
 

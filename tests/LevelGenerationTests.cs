@@ -121,19 +121,40 @@ public class LevelGenerationTests
 		Assert.Equal(3, Placed(Terrains[0], "medikit"));
 	}
 
+	static Mesh Face(Mesh cube, int vertices, params int[] triangles)
+	{
+		return new Mesh { vertices = cube.vertices.Take(vertices).ToArray(), normals = cube.normals.Take(vertices).ToArray(), uv = cube.uv.Take(vertices).ToArray(), tangents = cube.tangents.Take(vertices).ToArray(), triangles = triangles };
+	}
+
+	/// <summary>
+	/// The meshes merged through BuildWorld as chunks of one material, in their order.
+	/// </summary>
+	static Mesh Merge(IEnumerable<Mesh> meshes, out string log)
+	{
+		var material = new Material(Shader.Find("Diffuse")) { name = "rocks" };
+		var chunks = meshes.Select((mesh, i) => new SectorData.ChunkDefinition { mesh = mesh, transform = Matrix4x4.TRS(new Vector3(0, 0, -i), Quaternion.identity, Vector3.one) }).ToList();
+		var root = new GameObject("Sector");
+		log = Play.Log(() => SectorData.BuildWorld(root, new Dictionary<Material, List<SectorData.ChunkDefinition>> { { material, chunks } }));
+		return root.transform.FindChild("rocks").GetComponent<MeshFilter>().sharedMesh;
+	}
+
 	[Fact]
 	public void AMergedMeshIsCutAt65000VerticesWithAWarning()
 	{
 		Play.Load("Results");
 		Mesh cube = GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<MeshFilter>().sharedMesh;
-		var material = new Material(Shader.Find("Diffuse")) { name = "rocks" };
-		var chunks = Enumerable.Range(0, 2800).Select(i => new SectorData.ChunkDefinition { mesh = cube, transform = Matrix4x4.TRS(new Vector3(0, 0, i), Quaternion.identity, Vector3.one) }).ToList();
-		var root = new GameObject("Sector");
-		string log = Play.Log(() => SectorData.BuildWorld(root, new Dictionary<Material, List<SectorData.ChunkDefinition>> { { material, chunks } }));
-		Mesh merged = root.transform.FindChild("rocks").GetComponent<MeshFilter>().sharedMesh;
+		string log;
+		// After one triangle, the cube that straddles vertex 65000 has a triangle on both sides.
+		Mesh merged = Merge(new[] { Face(cube, 3, 0, 2, 1) }.Concat(Enumerable.Repeat(cube, 2800)), out log);
 		Assert.Equal(65000, merged.vertexCount);
+		Assert.Equal(0, merged.triangles.Length % 3);
 		Assert.All(merged.triangles, t => Assert.InRange(t, 0, 64999));
-		Assert.Contains("Too many vertices for mesh rocks in Sector, will remove 2200 vertices", log);
+		Assert.Contains("Too many vertices for mesh rocks in Sector, will remove 2203 vertices", log);
+
+		merged = Merge(Enumerable.Repeat(Face(cube, 4, 0, 2, 1, 1, 2, 3), 16250), out log);
+		Assert.Equal(65000, merged.vertexCount);
+		Assert.Equal(97500, merged.triangles.Length);
+		Assert.DoesNotContain("Too many vertices", log);
 	}
 
 	[Fact]
