@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Button that records its label's value as the quick mode type before running its callbacks.
+/// Button that turns quick mode on with its label's value as the type before running its callbacks.
 /// </summary>
 public class uxQuickTypeButton : uxControl, uxICallbackHolder, uxIDescriptable
 {
@@ -30,6 +30,7 @@ public class uxQuickTypeButton : uxControl, uxICallbackHolder, uxIDescriptable
 		{
 			// The type is set before the callbacks, so they can read it.
 			TerrainManager.s_quickModeType = m_label.m_value;
+			TerrainManager.s_quickMode = true;
 			Callbacks.OnCallback(this, m_label.m_value);
 		}
 	}

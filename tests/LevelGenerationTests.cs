@@ -113,10 +113,11 @@ public class LevelGenerationTests
 	[Fact]
 	public void QuickKnifeModeLeavesOutWeaponPickupsButKeepsMedikits()
 	{
-		Play.Load("Level_1");
-		TerrainManager.s_quickMode = true;
-		TerrainManager.s_quickModeType = "menu_knife";
+		Play.Load("Main Menu");
 		Engine.Frame();
+		Play.ClickOn("menu_knife");
+		Play.ClickOn("Load Level_1");
+		Engine.Frames(3);
 		Assert.Null(Terrains[0].transform.FindChild("crate"));
 		Assert.Equal(3, Placed(Terrains[0], "medikit"));
 	}
