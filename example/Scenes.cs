@@ -263,6 +263,12 @@ public static class Scenes
 		var bar = Obj("TapBar", null, Vector3.zero, typeof(TapProgressBar)).GetComponent<TapProgressBar>();
 		bar.emptyTex = Tex("bar_empty", 60, 20);
 		bar.fullTex = Tex("bar_full", 60, 20);
+		GameObject sign = Obj("Sign", null, new Vector3(3, 1, 10), typeof(MeshFilter), typeof(MeshRenderer), typeof(SwitchTexture));
+		sign.GetComponent<MeshFilter>().sharedMesh = Mesh(bridge);
+		sign.GetComponent<MeshRenderer>().sharedMaterial = Mat("sign");
+		var swap = sign.GetComponent<SwitchTexture>();
+		swap.texture1 = Tex("sign_on", 64, 64);
+		swap.texture2 = Tex("sign_off", 64, 64);
 	}
 
 	static GameSettings.Weapon Weapon(int capacity, int clips) { return new GameSettings.Weapon { ClipCapacity = capacity, ClipMaxNumber = clips }; }

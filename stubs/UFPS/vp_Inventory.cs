@@ -26,7 +26,7 @@ public class vp_Inventory : MonoBehaviour
 	public List<vp_UnitBankInstance> UnitBankInstances = new List<vp_UnitBankInstance>();
 
 	/// <summary>
-	/// Set when the banks have changed, until the inventory is next read.
+	/// Set when the banks have changed; nothing clears it.
 	/// </summary>
 	public bool Dirty { get; private set; }
 
