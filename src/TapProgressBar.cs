@@ -30,6 +30,12 @@ public class TapProgressBar : MonoBehaviour {
 			}
 		}
 	}
+
+	void OnDestroy(){
+		if(TapButton != null){
+			TapButton.toggle -= FillCounter;
+		}
+	}
  
 	void OnGUI(){
 		if(draw){

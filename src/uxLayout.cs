@@ -52,7 +52,7 @@ public class uxLayout : uxControl, uxIDescriptable
 			content.width = itemWidth;
 			foreach (var control in m_controls)
 			{
-				if (!control) { continue;}
+				if (!control) { content.x += itemWidth; continue;}
 				// A child is enabled only when both it and the layout are enabled.
 				GUI.enabled = m_enabled && control.m_enabled;
 				control.DrawContent(content);
@@ -65,7 +65,7 @@ public class uxLayout : uxControl, uxIDescriptable
 			content.height = itemHeight;
 			foreach (var control in m_controls)
 			{
-				if (!control) { continue;}
+				if (!control) { content.y += itemHeight; continue;}
 				GUI.enabled = m_enabled && control.m_enabled;
 				control.DrawContent(content);
 				content.y += itemHeight;
