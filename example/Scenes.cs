@@ -246,7 +246,7 @@ public static class Scenes
 		fader.GetComponent<GUITexture>().color = Color.black;
 		GameObject unit = Obj("IntroCameraUnit", null, new Vector3(0, 3, -20));
 		var intro = Obj("IntroCamera", unit.transform, Vector3.zero, typeof(Camera), typeof(TPS_Camera_Controller)).GetComponent<TPS_Camera_Controller>();
-		intro.speed = 0.2f;
+		intro.speed = 10f;
 		intro.followDamping = 2f;
 
 		GameObject water = Obj("Water", null, new Vector3(0, 0, 40), typeof(BoxCollider), typeof(WaterVolume));

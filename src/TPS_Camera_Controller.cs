@@ -38,7 +38,7 @@ public class TPS_Camera_Controller : MonoBehaviour
 			transform.rotation = Quaternion.Slerp(transform.rotation, newRotation, Time.deltaTime * followDamping);
 			
 			//advance forward
-			transform.Translate(transform.forward * Time.time * speed);
+			transform.Translate(transform.forward * Time.deltaTime * speed);
 			
 			// White is requested once within 1.5 units short of the player, before the camera
 			// passes it.

@@ -8,6 +8,8 @@ public class WaterVolume : MonoBehaviour {
 	/// </summary>
 	public static bool s_InWater = false;
 	public static bool s_WasInWater;
+	// How many volumes the player is inside, so leaving one of two overlapping volumes keeps him in water.
+	private static int s_VolumeCount;
 
 	protected vp_FPPlayerEventHandler m_Player;
 	protected FPCamera m_fpCamera;
@@ -24,6 +26,7 @@ public class WaterVolume : MonoBehaviour {
 		m_Player = Singleton<PlayerInstance>.Instance.GetComponent<vp_FPPlayerEventHandler>();
 		m_fpCamera = Singleton<PlayerInstance>.Instance.GetComponentInChildren<FPCamera>();
 		s_InWater = false;
+		s_VolumeCount = 0;
 	}
 
 	private void OnDestroy()
@@ -76,6 +79,7 @@ public class WaterVolume : MonoBehaviour {
 		if( col.gameObject.tag != "Player" )
 			return;
 
+		s_VolumeCount++;
 		s_InWater = true;
 		// Stops a pending show from a quick exit and re-entry so the gun isn't shown while in
 		// water.
@@ -88,9 +92,11 @@ public class WaterVolume : MonoBehaviour {
 		if( col.gameObject.tag != "Player" )
 			return;
 
-		s_InWater = false;
+		s_InWater = --s_VolumeCount > 0;
 		
 		showWeaponTimer.Cancel();
+		if( s_InWater )
+			return;
 		// The gun returns after a short delay; the handle lets a new entry cancel it.
 		vp_Timer.In( 0.3f, delegate() {
 			m_fpCamera.ShowGun();

@@ -47,6 +47,10 @@ public class LevelScriptsTests
 		Engine.Frames(10);
 		Assert.True(camera.position.z > z);
 		Assert.False(Play.Shows("pause"));
+		System.Func<float> step = () => { Vector3 from = camera.position; Engine.Frame(); return (camera.position - from).magnitude; };
+		float first = step();
+		Engine.Frames(40);
+		Assert.Equal(first, step(), 3);
 		while (camera && camera.position.z < 3.5f)
 		{
 			Engine.Frame();

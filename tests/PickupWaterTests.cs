@@ -99,4 +99,22 @@ public class PickupWaterTests
 		Assert.True(WaterVolume.s_InWater);
 		Assert.False(GunShown);
 	}
+
+	[Fact]
+	public void LeavingOneOfTwoOverlappingVolumesKeepsThePlayerInWater()
+	{
+		Play.Level();
+		Object.Instantiate(Play.Find<WaterVolume>().gameObject, new Vector3(0, 0, 48), Quaternion.identity);
+		Engine.Frame();
+		MovePlayer(40);
+		MovePlayer(44);
+		MovePlayer(50);
+		Engine.Frames(20);
+		Assert.True(WaterVolume.s_InWater);
+		Assert.False(GunShown);
+		MovePlayer(60);
+		Engine.Frames(20);
+		Assert.False(WaterVolume.s_InWater);
+		Assert.True(GunShown);
+	}
 }
