@@ -200,6 +200,7 @@ public partial class SectorData : MonoBehaviour
                     copyIgnore.name = copyIgnore.name.Replace("(Clone)", string.Empty);
                     copyIgnore.transform.localPosition = merge.m_position;
                     copyIgnore.transform.localRotation = merge.m_rotation;
+                    copyIgnore.transform.localScale = Vector3.Scale(copyIgnore.transform.localScale, merge.m_scale);
                 }
                 else
                 {
@@ -208,6 +209,7 @@ public partial class SectorData : MonoBehaviour
                     //Deal with colliders
                     tmpObj.transform.localPosition = merge.m_position; // make sure we properly merge object
                     tmpObj.transform.localRotation = merge.m_rotation;
+                    tmpObj.transform.localScale = Vector3.Scale(element.obj.transform.localScale, merge.m_scale);
 
                     foreach (SphereCollider col in tmpObj.GetComponentsInChildren<SphereCollider>())
                     {
@@ -234,18 +236,25 @@ public partial class SectorData : MonoBehaviour
 
                     foreach (BoxCollider col in tmpObj.GetComponentsInChildren<BoxCollider>())
                     {
+                        // A box is aligned with its object's axes, so each one gets a child that
+                        // holds the placement's rotation.
                         if (col.gameObject.layer == bulletBlock.layer)
                         {
-                            BoxCollider tmpCol = bulletBlock.AddComponent<BoxCollider>();
+                            BoxCollider tmpCol = new GameObject(col.name, typeof(BoxCollider)).GetComponent<BoxCollider>();
+                            tmpCol.transform.parent = bulletBlock.transform;
+                            tmpCol.gameObject.layer = bulletBlock.layer;
+                            tmpCol.transform.localRotation = col.transform.rotation;
                             tmpCol.size = new Vector3(col.size.x * col.transform.lossyScale.x, col.size.y * col.transform.lossyScale.y, col.size.z * col.transform.lossyScale.z);
-                            tmpCol.center = col.transform.TransformPoint(col.center);
+                            tmpCol.transform.localPosition = col.transform.TransformPoint(col.center);
                             tmpCol.isTrigger = col.isTrigger;
                         }
                         else
                         {
-                            BoxCollider tmpCol = obstacles.AddComponent<BoxCollider>();
+                            BoxCollider tmpCol = new GameObject(col.name, typeof(BoxCollider)).GetComponent<BoxCollider>();
+                            tmpCol.transform.parent = obstacles.transform;
+                            tmpCol.transform.localRotation = col.transform.rotation;
                             tmpCol.size = new Vector3(col.size.x * col.transform.lossyScale.x, col.size.y * col.transform.lossyScale.y, col.size.z * col.transform.lossyScale.z);
-                            tmpCol.center = col.transform.TransformPoint(col.center);
+                            tmpCol.transform.localPosition = col.transform.TransformPoint(col.center);
                             tmpCol.isTrigger = col.isTrigger;
                         }
                     }
@@ -263,10 +272,11 @@ public partial class SectorData : MonoBehaviour
                         lootObjects.Add(lootClone.AddComponent<LootObject>());
                     }
 
-                    // Reset to the origin because BuildWorldMap bakes the child matrices of the
-                    // template into every stored placement.
+                    // Reset to the origin and the template's scale because BuildWorldMap bakes the
+                    // child matrices of the template into every stored placement.
                     tmpObj.transform.localPosition = Vector3.zero;
                     tmpObj.transform.localRotation = Quaternion.identity;
+                    tmpObj.transform.localScale = element.obj.transform.localScale;
                 }
             }
 

@@ -260,8 +260,8 @@ public partial class SectorData : MonoBehaviour
                 normals[i] = (normals[i] + addNormal).normalized;
                 uv[i] += addUV;
 
-                // maxHeight starts at 0, so for a chunk lying fully below y=0 it stays 0 and the
-                // division below has a zero denominator.
+                // maxHeight starts at 0, so for a chunk lying fully at or below y=0 it stays 0 and
+                // its red channel is left at 0.
                 maxHeight = Mathf.Max(vertices[i].y, maxHeight);
             }
 
@@ -274,7 +274,7 @@ public partial class SectorData : MonoBehaviour
             {
                 // Red channel holds the height relative to the chunk's top, 0 to 255. For example,
                 // a vertex at y=1 under a top of 2 gets 127.
-                colors2[i].r = (byte)(255 * Mathf.Max(0, vertices[j].y) / maxHeight);
+                colors2[i].r = maxHeight > 0 ? (byte)(255 * Mathf.Max(0, vertices[j].y) / maxHeight) : (byte)0;
                 colors2[i].b = randomness;
             }
 

@@ -217,7 +217,9 @@ public class TerrainManager : MonoBehaviour
 			if( rTerrain == null )
 			{
 				DebugConsole.LogError( "Missing Terrain object" );
-				// Returning here leaves terrainTemplates empty while Update still indexes it.
+				// Returning here leaves terrainTemplates empty, so Update, which indexes it, is
+				// turned off.
+				enabled = false;
 				return;
 			}
 
@@ -260,6 +262,7 @@ public class TerrainManager : MonoBehaviour
 			Renderer rend = template.GetComponentInChildren<Renderer>();
 			if( rend != null )
 			{
+				Material templateMat = rend.material;
 				for( int i = 0; i < terrainTemplates.Count; ++i )
 				{
 					Material terrMat;
@@ -268,7 +271,7 @@ public class TerrainManager : MonoBehaviour
 					if( sectors[i].grassSystem.terrainMaterial != null )
 						terrMat = sectors[i].grassSystem.terrainMaterial;
 					else
-						terrMat = new Material( rend.material );
+						terrMat = new Material( templateMat );
 					terrMat.name = "terrainMat_" + i;
 
 					if( sectors[i].grassSystem.terrainTexture != null )//assign the current texture
@@ -307,8 +310,9 @@ public class TerrainManager : MonoBehaviour
 					                         new Matrix4x4[]{ Matrix4x4.TRS( new Vector3( 50f, 0f, 50f ), Quaternion.identity, Vector3.one ) } );
 					SectorData.BuildWorld( terrainTemplates[i], userData );
 					
-					//remove the renderers
-					Destroy( terrainTemplates[i].transform.FindChild( "Plane" ).gameObject );
+					//remove the renderers; a dummy terrain has none
+					if( terrainTemplates[i].transform.FindChild( "Plane" ) != null )
+						Destroy( terrainTemplates[i].transform.FindChild( "Plane" ).gameObject );
 
 					spGround.transform.parent = terrainTemplates[i].transform;
 					spGround.transform.localPosition = new Vector3( 50f, 0f, 50f);

@@ -50,7 +50,7 @@ public class LevelGenerationTests
 
 		foreach (GameObject terrain in Terrains)
 		{
-			Vector3[] houses = terrain.transform.FindChild("Bulletblocks").GetComponents<BoxCollider>().Select(c => c.center).ToArray();
+			Vector3[] houses = terrain.transform.FindChild("Bulletblocks").GetComponentsInChildren<BoxCollider>().Select(c => c.transform.localPosition).ToArray();
 			Assert.Equal(3, houses.Length);
 			for (int i = 0; i < houses.Length; i++)
 			{
@@ -164,5 +164,40 @@ public class LevelGenerationTests
 		Play.Load("Level_1");
 		Play.Find<TerrainManager>().transform.FindChild("Terrain").parent = null;
 		Assert.Contains("[error] Missing Terrain object", Play.Log(Engine.Frame));
+	}
+
+	[Fact]
+	public void WithoutTerrainASpecialGroundSectorIsStillBuilt()
+	{
+		Play.Load("Level_1");
+		TerrainManager.createTerrain = false;
+		Engine.Frame();
+		TerrainManager.createTerrain = true;
+		Assert.Empty(Engine.exceptions);
+		Assert.NotNull(Terrains[1].transform.FindChild("planks"));
+		Assert.NotNull(Terrains[1].transform.FindChild("Obstacles"));
+	}
+
+	[Fact]
+	public void CollidersTakeTheScaleAndRotationOfEachPlacement()
+	{
+		Play.Load("Results");
+		Engine.assetMode = true;
+		GameObject wall = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		Engine.assetMode = false;
+		wall.transform.localScale = new Vector3(8, 4, 1);
+		wall.layer = Layers.NAVMESH;
+		wall.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "brick" };
+		var sector = new GameObject("Sector_1", typeof(SectorData)).GetComponent<SectorData>();
+		sector.objectList.objects = new List<SectorData.ObjectData> { new SectorData.ObjectData { obj = wall, number = 3, canRotate = true, scaleDiversity = 2 } };
+		var root = new GameObject("root");
+		sector.Populate(root, 100, 100, 7);
+
+		Vector3[] vertices = root.transform.FindChild("brick").GetComponent<MeshFilter>().sharedMesh.vertices;
+		Bounds[] walls = Enumerable.Range(0, 3).Select(i => vertices.Skip(24 * i).Take(24).ToArray())
+			.Select(v => new Bounds((v.Aggregate(Vector3.Min) + v.Aggregate(Vector3.Max)) / 2, v.Aggregate(Vector3.Max) - v.Aggregate(Vector3.Min))).ToArray();
+		Bounds[] colliders = root.transform.FindChild("Bulletblocks").GetComponentsInChildren<BoxCollider>().Select(c => c.bounds).ToArray();
+		Assert.Equal(3, colliders.Length);
+		Assert.All(colliders, c => Assert.Contains(walls, w => (w.center - c.center).magnitude < 0.01f && (w.size - c.size).magnitude < 0.01f));
 	}
 }
