@@ -311,8 +311,9 @@ public class TerrainManager : MonoBehaviour
 					SectorData.BuildWorld( terrainTemplates[i], userData );
 					
 					//remove the renderers; a dummy terrain has none
-					if( terrainTemplates[i].transform.FindChild( "Plane" ) != null )
-						Destroy( terrainTemplates[i].transform.FindChild( "Plane" ).gameObject );
+					Transform plane = terrainTemplates[i].transform.FindChild( "Plane" );
+					if( plane != null )
+						Destroy( plane.gameObject );
 
 					spGround.transform.parent = terrainTemplates[i].transform;
 					spGround.transform.localPosition = new Vector3( 50f, 0f, 50f);

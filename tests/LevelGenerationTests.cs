@@ -195,7 +195,7 @@ public class LevelGenerationTests
 
 		Vector3[] vertices = root.transform.FindChild("brick").GetComponent<MeshFilter>().sharedMesh.vertices;
 		Bounds[] walls = Enumerable.Range(0, 3).Select(i => vertices.Skip(24 * i).Take(24).ToArray())
-			.Select(v => new Bounds((v.Aggregate(Vector3.Min) + v.Aggregate(Vector3.Max)) / 2, v.Aggregate(Vector3.Max) - v.Aggregate(Vector3.Min))).ToArray();
+			.Select(v => { Vector3 min = v.Aggregate(Vector3.Min), max = v.Aggregate(Vector3.Max); return new Bounds((min + max) / 2, max - min); }).ToArray();
 		Bounds[] colliders = root.transform.FindChild("Bulletblocks").GetComponentsInChildren<BoxCollider>().Select(c => c.bounds).ToArray();
 		Assert.Equal(3, colliders.Length);
 		Assert.All(colliders, c => Assert.Contains(walls, w => (w.center - c.center).magnitude < 0.01f && (w.size - c.size).magnitude < 0.01f));
