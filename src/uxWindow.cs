@@ -20,7 +20,7 @@ public class uxWindow : uxCallback, uxIDescriptable
     {
         get
         {
-            return string.Format("Toggle {0}", (object) this.name.ToLower());
+            return string.Format("Toggle {0}", this.name.ToLower());
         }
     }
 
@@ -33,7 +33,7 @@ public class uxWindow : uxCallback, uxIDescriptable
         get
         {
             // Child windows share their parent's fade and zoom so they animate together.
-            return (Object) this.m_parent ? this.m_parent.Color : this.m_rtColor;
+            return this.m_parent ? this.m_parent.Color : this.m_rtColor;
         }
     }
 
@@ -41,7 +41,7 @@ public class uxWindow : uxCallback, uxIDescriptable
     {
         get
         {
-            return (Object) this.m_parent ? this.m_parent.Matrix : this.m_rtMatrix;
+            return this.m_parent ? this.m_parent.Matrix : this.m_rtMatrix;
         }
     }
 
@@ -49,12 +49,12 @@ public class uxWindow : uxCallback, uxIDescriptable
     {
         if (!uxLoadingPlane.GetBackgroundRect(this.m_background, this.m_fitScreen == uxWindow.FitScreen.Height, ref this.m_panel))
         {
-            Debug.LogWarning((object) string.Format("Background texture is not specified for object '{0}'", (object) this.name), (Object) this.gameObject);
+            Debug.LogWarning(string.Format("Background texture is not specified for object '{0}'", this.name), this.gameObject);
             this.gameObject.SetActive(false);
         }
         else
         {
-            if ((bool) (Object) this.transform.parent)
+            if (this.transform.parent)
                 this.m_parent = this.transform.parent.GetComponent<uxWindow>();
             switch (this.m_fitScreen)
             {
@@ -96,14 +96,12 @@ public class uxWindow : uxCallback, uxIDescriptable
     {
         // At value 0 the scale is 1.25 and the offset is -12.5% of the screen, zooming around the
         // centre; at 1 both return to the fitted matrix.
-        float num1 = 1.25f - value * 0.25f;
-        float num2 = -0.125f * (1f - value);
-        Vector3 s = new Vector3(num1, num1, 1f);
-        Vector3 pos = new Vector3((float) Screen.width * num2, (float) Screen.height * num2, 0.0f);
+        float scale = c_scalingTransition - value * 0.25f;
+        float offset = -0.125f * (1f - value);
         this.m_rtColor = new Color(1f, 1f, 1f, value);
         // The transition is applied on top of the fit matrix, so m_matrix must be set by Start
         // first.
-        this.m_rtMatrix = Matrix4x4.TRS(pos, Quaternion.identity, s) * this.m_matrix;
+        this.m_rtMatrix = Matrix4x4.TRS(new Vector3(Screen.width * offset, Screen.height * offset, 0.0f), Quaternion.identity, new Vector3(scale, scale, 1f)) * this.m_matrix;
     }
 
     public void DeactivateWindow()
