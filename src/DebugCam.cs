@@ -32,8 +32,8 @@ public class DebugCam : MonoBehaviour
 		{
 			// Maps the cursor to -1..1 from the screen centre; within ±0.2 of the centre no
 			// movement happens.
-			float x = ( Input.mousePosition.x / (float)Screen.width - 0.5f ) * 2f;
-			float z = ( Input.mousePosition.y / (float)Screen.height - 0.5f ) * 2f;
+			float x = ( Input.mousePosition.x / Screen.width - 0.5f ) * 2f;
+			float z = ( Input.mousePosition.y / Screen.height - 0.5f ) * 2f;
 
 			if( x > 0.2f )
 				pos.x += speedX * Time.deltaTime;
