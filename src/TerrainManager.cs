@@ -143,7 +143,7 @@ public class TerrainManager : MonoBehaviour
 	private static List<Material> enemiesWrathMaterials = new List<Material>();
 
 	// singleton
-	static TerrainManager Instance = null;
+	static TerrainManager s_instance = null;
 	/// <summary>
 	/// Logs an error and returns null when no TerrainManager is awake yet, so callers must check
 	/// for null.
@@ -152,27 +152,27 @@ public class TerrainManager : MonoBehaviour
 	{
 		get 
 		{ 
-			if( Instance == null )
+			if( s_instance == null )
 			{
 				Debug.LogError( "TerrainManager instance missing!" );
 			}
-			return Instance;
+			return s_instance;
 		}
 	}
 	
 	void Awake()
 	{
 		// A second instance still replaces the first; the error is only reported.
-		if( Instance != null )
+		if( s_instance != null )
 		{
 			Debug.LogError( "multiple TerrainManager instences are not allowed!" );
 		}
-		Instance = this;
+		s_instance = this;
 	}
 
 	void OnDestroy()
 	{
-		Instance = null;
+		s_instance = null;
 		// Static materials outlive the scene, so their shaders are restored here or they would
 		// stay highlighted.
 		ClearAllWrath();
@@ -414,10 +414,10 @@ public class TerrainManager : MonoBehaviour
 		Singleton<GameCenterRambo>.Instance.SendAchievement("wrath_mode");
 
 		// player
-		var m_Player = Object.FindObjectOfType<vp_FPPlayerEventHandler>();
+		var playerEventHandler = Object.FindObjectOfType<vp_FPPlayerEventHandler>();
 		
 		// player health set to 100
-		m_Player.Health.Set( 100f );
+		playerEventHandler.Health.Set( 100f );
 		
 		// enable wrath indicator;
 		ManagerMenu menu = Object.FindObjectOfType<ManagerMenu>();
@@ -428,8 +428,7 @@ public class TerrainManager : MonoBehaviour
 		}
 
 		// weapon damage bonus
-		vp_Shooter[] vp_shooters = m_Player.GetComponentsInChildren<vp_Shooter>(true);
-		foreach( var weapon in vp_shooters )
+		foreach( var weapon in playerEventHandler.GetComponentsInChildren<vp_Shooter>(true) )
 		{
 			weapon.ProjectileDamage += GameSettings.instance.wrathWeaponExtraDamage;
 		}
@@ -439,8 +438,8 @@ public class TerrainManager : MonoBehaviour
 		
 		// set time scale for everything else by 0.9f;
 		vp_TimeUtility.TimeScale = WRATH_TIME_SCALE;
-		// Named timeScale but it is the timer delay: wrath time scaled by 0.9, e.g. 10 s gives 9.
-		float timeScale = GameSettings.instance.wrathTime * WRATH_TIME_SCALE; // compensate time scale
+		// The delay before the revert: wrath time scaled by 0.9, e.g. 10 s gives 9.
+		float revertDelay = GameSettings.instance.wrathTime * WRATH_TIME_SCALE; // compensate time scale
 		
 		// player speed +100%
 		oldAdvanceSpeed = FPInputMobile.advanceSpeed;
@@ -482,10 +481,10 @@ public class TerrainManager : MonoBehaviour
 		}
 		
 		// All changes made above are undone in this one callback once the delay elapses.
-		vp_Timer.In( timeScale, delegate()
+		vp_Timer.In( revertDelay, delegate()
 		            {
 			// revert weapon damage bonus
-			foreach( var weapon in m_Player.GetComponentsInChildren<vp_Shooter>(true) )
+			foreach( var weapon in playerEventHandler.GetComponentsInChildren<vp_Shooter>(true) )
 			{
 				weapon.ProjectileDamage -= GameSettings.instance.wrathWeaponExtraDamage;
 			}
