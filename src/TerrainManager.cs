@@ -248,7 +248,7 @@ public class TerrainManager : MonoBehaviour
 		// along z.
 		for (int i = 1; i < numSectors; i++)
 		{
-			start.z += 100;
+			start.z += sectorSizeZ;
 			GameObject copy = GameObject.Instantiate(template, start, Quaternion.identity) as GameObject;
 			copy.name = "Terrain_" + i;
 			
@@ -350,7 +350,7 @@ public class TerrainManager : MonoBehaviour
 			}
 		}
 		
-		terrainSizeZ = 100f * numSectors;
+		terrainSizeZ = sectorSizeZ * numSectors;
 		curCenterPosX = 0f;
 		curSector = 0;
 		
@@ -387,7 +387,7 @@ public class TerrainManager : MonoBehaviour
 				copy.name = "Terrain_Copy_" + i;
 				
 				Vector3 pos = terrainTemplates[i].transform.position;
-				pos.z += 100f;
+				pos.z += sectorSizeZ;
 				copy.transform.position = pos;
 				copy.transform.parent = root.transform;
 				
@@ -583,7 +583,7 @@ public class TerrainManager : MonoBehaviour
 		// The second visible sector is moved to sit right after the first before the rest are
 		// hidden.
 		Vector3 zpos = GetVisibleSector(0).transform.position;
-		zpos.z += 100f;
+		zpos.z += sectorSizeZ;
 		GetVisibleSector(1).transform.position = zpos;
 
 		for (int i = 0; i < terrainTemplates.Count; i++) {
@@ -608,32 +608,32 @@ public class TerrainManager : MonoBehaviour
 		if (playerTransform.position.x > curCenterPosX + 50f) {
 			// terrain
 			foreach (GameObject loopSect in terrainTemplates) {
-				loopSect.transform.position += new Vector3(100f, 0f, 0f);
+				loopSect.transform.position += new Vector3(sectorSizeX, 0f, 0f);
 			}
 
 			// copies
 			if (terrainCopies != null) {
 				foreach (GameObject copy in terrainCopies) {
-					copy.transform.position += new Vector3(100f, 0f, 0f);
+					copy.transform.position += new Vector3(sectorSizeX, 0f, 0f);
 				}
 			}
 
-			curCenterPosX += 100f;
+			curCenterPosX += sectorSizeX;
 		}
 		else if (playerTransform.position.x < curCenterPosX - 50f) {
 			// terrain
 			foreach (GameObject loopSect in terrainTemplates) {
-				loopSect.transform.position -= new Vector3(100f, 0f, 0f);
+				loopSect.transform.position -= new Vector3(sectorSizeX, 0f, 0f);
 			}
 			
 			// copies
 			if (terrainCopies != null) {
 				foreach (GameObject copy in terrainCopies) {
-					copy.transform.position -= new Vector3(100f, 0f, 0f);
+					copy.transform.position -= new Vector3(sectorSizeX, 0f, 0f);
 				}
 			}
 			
-			curCenterPosX -= 100f;
+			curCenterPosX -= sectorSizeX;
 		}
 
 		// ---------------------------------------------------------
@@ -643,7 +643,7 @@ public class TerrainManager : MonoBehaviour
 			float bias = 2f;
 			// Reaches 1 at 50 units from the centre, i.e. at the sector edge; Lerp clamps beyond
 			// that.
-			float lerpval = bias * Mathf.Abs(playerTransform.position.x - curCenterPosX) / 100f;
+			float lerpval = bias * Mathf.Abs(playerTransform.position.x - curCenterPosX) / sectorSizeX;
 
 			phantom.startPosition.x = (lookingRight ? -1 : 1) * Mathf.Abs(phantom.startPosition.x);
 			phantom.camera.farClipPlane = Mathf.Lerp( Camera.main.nearClipPlane + 0.1f, Camera.main.farClipPlane, lerpval );
@@ -652,7 +652,7 @@ public class TerrainManager : MonoBehaviour
 		// ---------------------------------------------------------
 		if (enableLoopMode && terrainCopies != null) {
 
-			if (playerTransform.position.z > GetVisibleSector(0).transform.position.z + 100) {
+			if (playerTransform.position.z > GetVisibleSector(0).transform.position.z + sectorSizeZ) {
 				visibleSectors[0] = visibleSectors[1];
 
 				// Reaching the looping sector makes the next one its own other instance, so that
@@ -675,9 +675,9 @@ public class TerrainManager : MonoBehaviour
 		else {
 			// A sector passed by the player jumps ahead by the full track length, e.g. 10 sectors
 			// moves it 1000 units.
-			if (playerTransform.position.z > terrainTemplates[curSector].transform.position.z + 100) {
+			if (playerTransform.position.z > terrainTemplates[curSector].transform.position.z + sectorSizeZ) {
 				Vector3 pos = terrainTemplates[curSector].transform.position;
-				pos.z += 100 * numSectors;
+				pos.z += sectorSizeZ * numSectors;
 				terrainTemplates[curSector].transform.position = pos;
 				
 				if (++curSector >= numSectors)
