@@ -71,7 +71,7 @@ public class ManagerMenu : MonoBehaviour
 		public string text = null;
 		[HideInInspector]
 		public GUIContent textContent = null;
-		public Vector2 textOffset = new Vector2(0,0);
+		public Vector2 textOffset = Vector2.zero;
 		[HideInInspector]
 		public Menu.MenuPageId menuPage;
 		[HideInInspector]

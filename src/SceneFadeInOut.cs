@@ -9,7 +9,7 @@ public class SceneFadeInOut : MonoBehaviour
 	void Start()
 	{
 		transform.parent = null;
-		transform.position = new Vector3(0f, 0f, 0f);
+		transform.position = Vector3.zero;
 		// Sized in pixels to the current screen at start, so the overlay covers the whole view
 		// only for the resolution seen here.
 		guiTexture.pixelInset = new Rect(0f, 0f, Screen.width, Screen.height);

@@ -129,7 +129,7 @@ public partial class SectorData : MonoBehaviour
                 // is used.
                 if (UnityEngine.Random.Range(0.0f, 1.0f) < element.indoorSpawnProbability && lootObject)
                 {
-                    merge = new ObjectMatrix(null, lootObject.transform.position - root.transform.position, lootObject.transform.rotation, new Vector3(1, 1, 1));
+                    merge = new ObjectMatrix(null, lootObject.transform.position - root.transform.position, lootObject.transform.rotation, Vector3.one);
                     lootObject.isUsed = true;
                     lootObjects.Remove(lootObject);
                 }

@@ -65,7 +65,7 @@ public partial class SectorData : MonoBehaviour
                     float minDist2 = ei.minDist * ei.minDist;
 	
                     List<Vector3> used = new List<Vector3>();
-                    Vector3 pos = new Vector3(0, 0, 0);
+                    Vector3 pos = Vector3.zero;
 	
                     //Difficulty adds enemies in survival
                     int n = ei.number;

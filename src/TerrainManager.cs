@@ -205,7 +205,7 @@ public class TerrainManager : MonoBehaviour
 		// terrainTemplates.
 		initSectors();
 
-		Vector3 start = new Vector3(0f, 0f, 0f);
+		Vector3 start = Vector3.zero;
 		
 		root = new GameObject("root");
 		root.transform.position = start;
