@@ -159,17 +159,17 @@ public partial class SectorData : MonoBehaviour
 
                             itemBound.center = position;
 
-                            bool liberate = true;
+                            bool isFree = true;
                             foreach (Bounds check in usedPos)
                             {
                                 if (check.Intersects(itemBound))
                                 {
-                                    liberate = false;
+                                    isFree = false;
                                     break;
                                 }
                             }
 
-                            if (liberate)
+                            if (isFree)
                                 break;
                         }
 
