@@ -1074,7 +1074,7 @@ public class ManagerMenu : MonoBehaviour
 			tempColor.a = (1 - fadeAlpha);
 	
 		GUI.color = tempColor;
-		GUI.depth = GuiLayerManager. HUD_BG;
+		GUI.depth = GuiLayerManager.HUD_BG;
 		DrawBackground (menuPageCurr);
 
 		GUI.depth = GuiLayerManager.HUD;

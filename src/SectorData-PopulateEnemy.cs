@@ -291,9 +291,9 @@ public partial class SectorData : MonoBehaviour
                     }
                     else
                     {
-                            // Outside survival, helicopters start 200 units above root and take
-                            // their settings from the entry.
-                            helicoCopy.transform.position = root.transform.position + new Vector3(0, 200, 0);
+                        // Outside survival, helicopters start 200 units above root and take
+                        // their settings from the entry.
+                        helicoCopy.transform.position = root.transform.position + new Vector3(0, 200, 0);
                         Helicopter_Controller_Hunting hctrl = helicoCopy.GetComponent<Helicopter_Controller_Hunting>();
                         hctrl.spawnDelay = H.spawnDelay;
                         hctrl.mode = H.mode;

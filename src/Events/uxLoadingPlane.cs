@@ -175,7 +175,7 @@ public class uxLoadingPlane : MonoBehaviour, IHandler, IHandler<LevelFinished>
 		}
 		// In the 768-high UI space, the quote band starts 280 from the bottom and is 120 tall.
 		var rect = new Rect(UIRect.width * 0.15f, UIRect.height - 280, UIRect.width * 0.7f, 120);
-			string quote;
+		string quote;
 		if (m_bigLevel)
 		{
 			// The quote number, from 1 to 20, is formatted as a two-digit key, for example
